@@ -129,9 +129,9 @@ public class WindowEntity : UnityEngine.MonoBehaviour {
 
 		int oldCount = _toKill.Count;
 		if (oldCount > 0) {
-			// Unity's overloaded equality lets destroyed entries match null; Remove drops only the
-			// first match, so clearing several enemies takes one frame each.
-			_toKill.Remove(null);
+			// Find tests with the overloaded ==, so a destroyed entry matches null; only the first
+			// match goes, so clearing several enemies takes one frame each.
+			_toKill.Remove(_toKill.Find(o => o == null));
 
 			// Runs once: after the list empties, oldCount is 0 on later frames and this block is
 			// skipped.
