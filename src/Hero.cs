@@ -89,9 +89,9 @@ public class Hero : MonoBehaviour
     /// </summary>
     private IEnumerator MoveToAsync(GameObject place)
     {
-        if (WarpInSound != null)
+        if (WarpOutSound != null)
         {
-            AudioSource.PlayClipAtPoint(WarpInSound, Vector3.zero);
+            AudioSource.PlayClipAtPoint(WarpOutSound, Vector3.zero);
         }
 
         // Everything driven by scaled time, including Update movement and enemies, stops until the
@@ -182,14 +182,12 @@ public class Hero : MonoBehaviour
 
         transform.localScale = Vector3.zero;
         progress = 0.0f;
+        if (WarpInSound != null)
+        {
+            AudioSource.PlayClipAtPoint(WarpInSound, Vector3.zero);
+        }
         while (progress < 1.0f)
         {
-            // This plays every frame of the grow-in, not once.
-            if (WarpInSound != null)
-            {
-                AudioSource.PlayClipAtPoint(WarpInSound, Vector3.zero);
-            }
-
             transform.localScale = Vector3.Lerp(Vector3.zero, Vector3.one, progress);
             progress += Time.unscaledDeltaTime * MoveInSpeed;
             yield return null;
