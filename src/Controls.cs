@@ -152,7 +152,7 @@ public class Controls : MonoBehaviour
         }
 
         // Apply secondary action, and accumulate or reset time
-        var isSecondary = false;
+        var isSecondary = Input.GetAxis("Secondary") > 0 && (_noSecondaryTime > ActionCooldown || _secondaryTime > 0);
         if (isSecondary)
         {
             _secondaryTime += Time.unscaledDeltaTime;
