@@ -102,7 +102,7 @@ public static class DesktopLevel
         fire.AddComponent<Hitter>().Damage = 1;
         Node("flames", fire.transform, 0, 0).AddComponent<ParticleSystem>();
 
-        var checkbox = Node("checkbox", contents, 100, -140);
+        var checkbox = Node("checkbox", contents, 150, -60);
         checkbox.AddComponent<Image>();
         checkbox.AddComponent<Collider2D>().size = new Vector2(16, 16);
         checkbox.AddComponent<ClickResponder>().ClickSound = click;
