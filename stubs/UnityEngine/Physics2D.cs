@@ -161,7 +161,8 @@ namespace UnityEngine
                 return false;
             }
             var gap = (Vector2)(a.transform.position - b.transform.position);
-            return Mathf.Abs(gap.x) < a.Half.x + b.Half.x && Mathf.Abs(gap.y) < a.Half.y + b.Half.y;
+            var reach = a.Half + b.Half;
+            return Mathf.Abs(gap.x) < reach.x && Mathf.Abs(gap.y) < reach.y;
         }
 
         /// <summary>
