@@ -53,18 +53,21 @@ public static class Program
     }
 
     /// <summary>
-    /// One line: the time, the hint, the hero's caption and position, the cursor, the open windows,
-    /// the task bar's captions and the clips played since the last status.
+    /// One line: the time, the hint, the hero's caption and position, the things with vitals beside
+    /// the hero, the cursor, the open windows' titles, the task bar's captions and the clips played
+    /// since the last status.
     /// </summary>
     public static string Status()
     {
         var hint = HintIcon.Instance.Bubble.gameObject.activeSelf ? HintIcon.Instance.BubbleText.text : "";
         var hero = Hero.Instance.transform.position;
         var cursor = GameObject.Find("cursor")?.GetComponent<CursorEntity>();
-        var windows = WindowEntity.Windows.Where(w => w != null).Select(w => w.name);
+        var windows = WindowEntity.Windows.Where(w => w != null).Select(w => w.Title.text);
+        var things = Hero.Instance.transform.parent.parent.GetComponentsInChildren<Vitals>().Where(v => v.gameObject != Hero.Instance.gameObject)
+            .Select(v => FormattableString.Invariant($"{v.name} at ({v.transform.position.x:0}, {v.transform.position.y:0})"));
         var tasks = TaskBar.Instance.TaskGrid.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text);
         var status = FormattableString.Invariant(
-            $"{Time.time:0.00}s | hint: {hint} | hero {Hero.Instance.GetComponent<FileEntity>().Caption.text} at ({hero.x:0}, {hero.y:0}) | cursor {(cursor == null ? "hidden" : cursor.IsAcquired ? "carried" : "lying")} | windows: {string.Join(", ", windows)} | tasks: {string.Join(", ", tasks)} | clips: {string.Join(", ", AudioSource.Played)}");
+            $"{Time.time:0.00}s | hint: {hint} | hero {Hero.Instance.GetComponent<FileEntity>().Caption.text} at ({hero.x:0}, {hero.y:0}) | things: {string.Join(", ", things)} | cursor {(cursor == null ? "hidden" : cursor.IsAcquired ? "carried" : "lying")} | windows: {string.Join(", ", windows)} | tasks: {string.Join(", ", tasks)} | clips: {string.Join(", ", AudioSource.Played)}");
         AudioSource.Played.Clear();
         return status;
     }
