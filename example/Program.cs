@@ -60,15 +60,23 @@ public static class Program
     public static string Status()
     {
         var hint = HintIcon.Instance.Bubble.gameObject.activeSelf ? HintIcon.Instance.BubbleText.text : "";
-        var hero = Hero.Instance.transform.position;
+        var hero = Hero.Instance;
         var cursor = GameObject.Find("cursor")?.GetComponent<CursorEntity>();
         var windows = WindowEntity.Windows.Where(w => w != null).Select(w => w.Title.text);
-        var things = Hero.Instance.transform.parent.parent.GetComponentsInChildren<Vitals>().Where(v => v.gameObject != Hero.Instance.gameObject)
-            .Select(v => FormattableString.Invariant($"{v.name} at ({v.transform.position.x:0}, {v.transform.position.y:0})"));
+        var things = hero.transform.parent.parent.GetComponentsInChildren<Vitals>().Where(v => v.gameObject != hero.gameObject)
+            .Select(v => v.name + " at " + At(v.transform.position));
         var tasks = TaskBar.Instance.TaskGrid.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text);
         var status = FormattableString.Invariant(
-            $"{Time.time:0.00}s | hint: {hint} | hero {Hero.Instance.GetComponent<FileEntity>().Caption.text} at ({hero.x:0}, {hero.y:0}) | things: {string.Join(", ", things)} | cursor {(cursor == null ? "hidden" : cursor.IsAcquired ? "carried" : "lying")} | windows: {string.Join(", ", windows)} | tasks: {string.Join(", ", tasks)} | clips: {string.Join(", ", AudioSource.Played)}");
+            $"{Time.time:0.00}s | hint: {hint} | hero {hero.GetComponent<FileEntity>().Caption.text} at {At(hero.transform.position)} | things: {string.Join(", ", things)} | cursor {(cursor == null ? "hidden" : cursor.IsAcquired ? "carried" : "lying")} | windows: {string.Join(", ", windows)} | tasks: {string.Join(", ", tasks)} | clips: {string.Join(", ", AudioSource.Played)}");
         AudioSource.Played.Clear();
         return status;
+    }
+
+    /// <summary>
+    /// A position rounded to whole units, as "(x, y)".
+    /// </summary>
+    private static string At(Vector3 position)
+    {
+        return FormattableString.Invariant($"({position.x:0}, {position.y:0})");
     }
 }
