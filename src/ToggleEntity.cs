@@ -123,5 +123,9 @@ public class ToggleEntity : MonoBehaviour
                 }
             }           
         }
+        else
+        {
+            _isBusy = false;
+        }
     }
 }

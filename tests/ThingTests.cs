@@ -92,6 +92,15 @@ public class ThingTests
         Assert.True(radio.IsChecked);
         Assert.False(fire.enabled);
         Assert.DoesNotContain("checked", AudioSource.Played);
+
+        other.ToggleType = ToggleType.Radio;
+        other.Exclusions = new[] { radio };
+        other.SendMessage("OnPrimaryClick", SendMessageOptions.DontRequireReceiver);
+        Desk.Play("wait 0.3");
+        radio.SendMessage("OnPrimaryClick", SendMessageOptions.DontRequireReceiver);
+        Desk.Play("wait 0.3");
+        Assert.True(radio.IsChecked);
+        Assert.False(other.IsChecked);
     }
 
     [Fact]
