@@ -91,6 +91,7 @@ public class Cookie : MonoBehaviour
         // The collider goes off at once, so a dying cookie can no longer be clicked or hit.
         collider2D.enabled = false;
         rigidbody2D.velocity = Vector2.zero;
+        rigidbody2D.isKinematic = true;
 
         var progress = 0.0f;
         while (progress < 1.0f)

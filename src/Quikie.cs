@@ -91,6 +91,7 @@ public class Quikie : MonoBehaviour
         GetComponent<FileEntity>().Caption.enabled = false;
         collider2D.enabled = false;
         rigidbody2D.velocity = Vector2.zero;
+        rigidbody2D.isKinematic = true;
 
         float progress = 0.0f;
         while (progress < 1.0f)
