@@ -16,7 +16,7 @@ public class PictureFileEntity : MonoBehaviour
         {
             newWindow.gameObject.SetActive(true);
             // The window title is built from the file's caption text.
-            newWindow.Title.text = (GetComponent<FileEntity>().Caption.text) + " - Picpad";
+            newWindow.Title.text = GetComponent<FileEntity>().Caption.text + " - Picpad";
             newWindow.transform.FindChild("background").FindChild("picture").GetComponent<Image>().sprite = Picture;
             newWindow.Show(transform.position);
         }

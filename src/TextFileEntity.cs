@@ -23,7 +23,7 @@ public class TextFileEntity : MonoBehaviour
             if (!newWindow.gameObject.activeSelf)
             {
                 newWindow.gameObject.SetActive(true);
-                newWindow.Title.text = (GetComponent<FileEntity>().Caption.text) + " - Textpad";
+                newWindow.Title.text = GetComponent<FileEntity>().Caption.text + " - Textpad";
                 newWindow.transform.FindChild("background").FindChild("text").GetComponent<Text>().text = Text;
                 newWindow.Show(transform.position);
             }
